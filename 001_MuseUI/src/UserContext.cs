@@ -1,0 +1,144 @@
+using System.IO;
+using System.Runtime.Serialization;
+
+namespace MuseUI
+{
+    /// <summary>
+    /// Settings stored in usercontext.xml in the working directory. Every setter writes the whole
+    /// object to disk on a background thread.
+    /// </summary>
+    [DataContract]
+    public class UserContext
+    {
+        [DataMember(Name = "MuseAddress")]
+        string _museAddress = "";
+        [DataMember(Name = "AutoConnect")]
+        bool _autoConnect = false;
+        [DataMember(Name = "ChartUpdateFrequency")]
+        double _chartUpdateFrequency = 20.0;
+        [DataMember(Name = "SelectedMuseChartType")]
+        MuseLibrary.MuseChartType _museChartType = MuseLibrary.MuseChartType.EEG;
+        [DataMember(Name = "NotchFrequency")]
+        int _notchFrequency = 60;
+
+        public void Save()
+        {
+            using (StreamWriter sw = new StreamWriter("usercontext.xml"))
+            {
+                string str = GenericSerialiser.Serialize(this);
+                sw.Write(str);
+            }
+        }
+        
+        /// <summary>
+        /// The lazy creation in LockSave covers deserialization, which does not run field
+        /// initialisers. Without it, _lockSave would be null after Load.
+        /// </summary>
+        private object _lockSave = new object();
+        public object LockSave
+        {
+            get
+            {
+                if (_lockSave == null) _lockSave = new object();
+                return _lockSave;
+            }
+        }
+
+        /// <summary>
+        /// The lock keeps concurrent saves from writing the file at the same time. Saves can still
+        /// finish in any order.
+        /// </summary>
+        void ThreadedSave()
+        {
+            var t = Common.OneLineThread.Start(new System.Threading.ThreadStart(() => { lock (LockSave) { Save(); } }));
+        }
+
+        public static UserContext Load()
+        {
+            UserContext user;
+
+            // A file that cannot be read or parsed is deleted and defaults are used. A corrupt
+            // file therefore never stops startup.
+            try
+            {
+                using (StreamReader sr = new StreamReader("usercontext.xml"))
+                {
+                    string str = sr.ReadToEnd();
+                    user = (UserContext)GenericSerialiser.Deserialize(str, typeof(UserContext));
+                }
+            }
+            catch
+            {
+                File.Delete("usercontext.xml");
+                user = new UserContext();
+            }
+
+            return user;
+        }
+
+        public double ChartUpdateFrequency
+        {
+            get
+            {
+                return _chartUpdateFrequency;
+            }
+            set
+            {
+                _chartUpdateFrequency = value;
+                ThreadedSave();
+            }
+        }
+
+        public bool AutoConnect
+        {
+            get
+            {
+                return _autoConnect;
+            }
+            set
+            {
+                _autoConnect = value;
+                ThreadedSave();
+            }
+        }
+
+        public string MuseAddress
+        {
+            get
+            {
+                return _museAddress;
+            }
+            set
+            {
+                _museAddress = value;
+                ThreadedSave();
+            }
+        }
+
+        public MuseLibrary.MuseChartType MuseChartType
+        {
+            get
+            {
+                return _museChartType;
+            }
+            set
+            {
+                _museChartType = value;
+                ThreadedSave();
+            }
+        }
+        
+        public int NotchFrequency
+        {
+            get
+            {
+                return _notchFrequency;
+            }
+            set
+            {
+                _notchFrequency = value;
+                ThreadedSave();
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace MuseLibrary
+{
+    /// <summary>
+    /// Status values reported through the connection event.
+    /// </summary>
+    public enum ConnectionStatus
+    {
+        Connected,
+        ConnectionFailed,
+        Disconnected,
+        Connecting
+    }
+}
