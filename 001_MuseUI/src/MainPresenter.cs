@@ -146,7 +146,7 @@ namespace MuseUI
                     status = "Connected";
                     backColor = System.Drawing.Color.FromArgb(190, 225, 200);
                     break;
-                case ConnectionStatus.FailedTryingAgain:
+                case ConnectionStatus.ConnectionFailed:
                     status = "Connection failed, retrying...";
                     backColor = System.Drawing.Color.FromArgb(225, 190, 200);
                     break;
@@ -175,14 +175,14 @@ namespace MuseUI
 
             switch (e.Packet.Type)
             {
-                case MuseLibrary.Packets.PacketType.Eeg:
+                case MuseLibrary.Packets.PacketType.UncompressedEeg:
                     _observableDataCollection[MuseChartType.Eeg].InsertData(timestamp, ((MuseLibrary.Packets.UncompressedEegPacket)e.Packet).Channels);
                     _lastUncompressed = timestamp;
                     // Reset the count so that later compressed samples are timed from this packet
                     // rather than from an earlier one.
                     _compressedSamplesSinceLastUncompressed = 0;
                     break;
-                case MuseLibrary.Packets.PacketType.EegCompressed:
+                case MuseLibrary.Packets.PacketType.CompressedEeg:
                     // Compressed samples are dropped until an uncompressed EEG packet has arrived,
                     // because their timestamps can only be derived from one.
                     if (!_lastUncompressed.HasValue)
@@ -286,11 +286,9 @@ namespace MuseUI
             // The first call starts recording. The second call stops it and asks for a CSV file,
             // and if that dialog is cancelled, nothing is written.
             _isRecording = !_isRecording;
+            _observableDataCollection[_selectedMuseChartType].IsRecording = _isRecording;
             if (_isRecording)
-            {
-                _observableDataCollection[_selectedMuseChartType].IsRecording = true;
                 return;
-            }
 
             string filename = "";
             using (SaveFileDialog saveFileDialog = new SaveFileDialog())
@@ -319,10 +317,10 @@ namespace MuseUI
             switch (frequency)
             {
                 case 50:
-                    messageType = MessageType.P50;
+                    messageType = MessageType.NotchFrequency50Hz;
                     break;
                 case 60:
-                    messageType = MessageType.P60;
+                    messageType = MessageType.NotchFrequency60Hz;
                     break;
                 default:
                     // Only 50 and 60 are accepted, and any other value throws before the setting

@@ -248,8 +248,8 @@ namespace MuseUI
             if (hitTestResult.ChartArea.Name != "Fourier")
             {
                 var eegMenu = new ToolStripMenuItem("EEG");
-                eegMenu.Click += (s, eArgs) => _presenter.SetMuseChartType(MuseChartType.EEG);
-                if (_presenter.SelectedMuseChartType == MuseChartType.EEG) eegMenu.Checked = true;
+                eegMenu.Click += (s, eArgs) => _presenter.SetMuseChartType(MuseChartType.Eeg);
+                if (_presenter.SelectedMuseChartType == MuseChartType.Eeg) eegMenu.Checked = true;
 
                 var accMenu = new ToolStripMenuItem("Accelerometer");
                 accMenu.Click += (s, eArgs) => _presenter.SetMuseChartType(MuseChartType.Accelerometer);

@@ -17,7 +17,7 @@ namespace MuseUI
         [DataMember(Name = "ChartUpdateFrequency")]
         double _chartUpdateFrequency = 20.0;
         [DataMember(Name = "SelectedMuseChartType")]
-        MuseLibrary.MuseChartType _museChartType = MuseLibrary.MuseChartType.EEG;
+        MuseLibrary.MuseChartType _museChartType = MuseLibrary.MuseChartType.Eeg;
         [DataMember(Name = "NotchFrequency")]
         int _notchFrequency = 60;
 

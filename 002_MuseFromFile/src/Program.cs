@@ -17,7 +17,10 @@ namespace MuseFromFile
 
             string fileText;
 
-            using(StreamReader reader = new StreamReader("c:\\users\\user\\desktop\\museoutput.csv"))
+            // The recording's path is the first argument; without one the old fixed path is read.
+            string path = args.Length > 0 ? args[0] : "c:\\users\\user\\desktop\\museoutput.csv";
+
+            using(StreamReader reader = new StreamReader(path))
             {
                 fileText = reader.ReadToEnd();
             }
@@ -51,18 +54,13 @@ namespace MuseFromFile
                     continue;
                 }
 
-                while (!packet.IsInitialised)
-                {
-                    // The header byte itself is passed in as the packet's first byte.
-                    packet.ReadByte(headerByte);
-                    if (i == bytes.Count - 1)
-                    {
-                        continue;
-                    }
-                    else
-                        headerByte = bytes[++i];
+                // The header byte itself is passed in as the packet's first byte; a packet cut
+                // short by the end of the file is dropped.
+                while (!packet.IsInitialised && i < bytes.Count)
+                    packet.ReadByte(bytes[i++]);
 
-                }
+                if (!packet.IsInitialised)
+                    break;
 
                 _packets.Add(packet);
 
@@ -70,6 +68,8 @@ namespace MuseFromFile
                 {
                     packet.PostInitialisation(_channelValues);
                 }
+
+                Console.WriteLine(packet);
             }
         }   
     }

@@ -100,7 +100,7 @@ namespace MuseUI.ObservableData
         public bool IsVisible { get { return _isVisible; } set { _isVisible = value; } }
         public System.ComponentModel.BindingList<ObservableDataOption> ChartingOptions { get { return _chartingOptions; } }
         public bool IsRecording { get { return _isRecording; } set { _isRecording = value; } }
-        public MuseChartType ChartType { get { return MuseChartType.AccelerometerReading; } }
+        public MuseChartType ChartType { get { return MuseChartType.Accelerometer; } }
         #endregion
     }
 }

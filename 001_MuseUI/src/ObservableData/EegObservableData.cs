@@ -83,18 +83,20 @@ namespace MuseUI.ObservableData
         #region Functions
         public void InsertData(DateTime date, int[] data)
         {
-            // Dictionary.Add throws if two samples arrive with the same timestamp while recording.
-            if (IsRecording) _recordedData.Add(date, new List<int>());
-
             lock (_eegData)
             {
+                // Packets arrive on threads of their own while the UI starts and stops recording,
+                // so the flag is read once; a sample stamped like an earlier one replaces it.
+                bool isRecording = IsRecording;
+                if (isRecording) _recordedData[date] = new List<int>();
+
                 for (int i = 0; i < 4; i++)
                 {
                     _eegData[i].AddItem(data[i]);
 
                     // Option i is looked up by the same index as channel i, which holds because of
                     // the MakeSeries order.
-                    if (IsRecording && _chartingOptions[i].IsRecording) _recordedData[date].Add(data[i]);
+                    if (isRecording && _chartingOptions[i].IsRecording) _recordedData[date].Add(data[i]);
                 }
             }
         }
@@ -115,16 +117,20 @@ namespace MuseUI.ObservableData
                 if (_chartingOptions[i].IsRecording) output.AppendFormat(",CH{0}", i + 1);
             }
             output.AppendLine();
-            foreach (KeyValuePair<DateTime, List<int>> pair in _recordedData)
+            // Packets still in flight may add samples while the rows are written.
+            lock (_eegData)
             {
-                // Milliseconds are kept so samples about 4.5 ms apart stay distinct in the file.
-                output.Append(pair.Key.ToString("yyyy-MM-dd HH:mm:ss.fff"));
-                for (int i = 0; i < pair.Value.Count; i++)
+                foreach (KeyValuePair<DateTime, List<int>> pair in _recordedData)
                 {
-                    output.AppendFormat(",{0}", pair.Value[i]);
-                }
+                    // Milliseconds are kept so samples about 4.5 ms apart stay distinct in the file.
+                    output.Append(pair.Key.ToString("yyyy-MM-dd HH:mm:ss.fff"));
+                    for (int i = 0; i < pair.Value.Count; i++)
+                    {
+                        output.AppendFormat(",{0}", pair.Value[i]);
+                    }
 
-                output.AppendLine();
+                    output.AppendLine();
+                }
             }
 
             using (StreamWriter writer = new StreamWriter(filePath))
@@ -202,7 +208,7 @@ namespace MuseUI.ObservableData
         public List<ChartArea> ChartAreas { get { return _chartAreas; } }
         public bool IsVisible { get { return _isVisible; } set { _isVisible = value; } }
         public System.ComponentModel.BindingList<ObservableDataOption> ChartingOptions { get { return _chartingOptions; } }
-        public MuseChartType ChartType { get { return MuseChartType.EEGReading; } }
+        public MuseChartType ChartType { get { return MuseChartType.Eeg; } }
         #endregion
     }
 }

@@ -1,0 +1,59 @@
+// Stand-in for the 32feet.NET Bluetooth library: connects over loopback TCP to the port that
+// BLUETOOTH_STANDIN_DEVICES gives the address.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+
+namespace InTheHand.Net.Sockets
+{
+    public class BluetoothClient
+    {
+        private TcpClient _tcpClient;
+
+        /// <summary>
+        /// There is no pairing over loopback.
+        /// </summary>
+        public void SetPin(string pin) { }
+
+        /// <summary>
+        /// Connects on a pool thread, then calls the callback. An address out of range, or a port
+        /// where nothing listens, leaves the client unconnected, and GetStream throws.
+        /// </summary>
+        public IAsyncResult BeginConnect(BluetoothAddress address, Guid service, AsyncCallback callback, object state)
+        {
+            var task = Task.Factory.StartNew(s => Connect(address), state);
+            if (callback != null)
+                task.ContinueWith(t => callback(t));
+
+            return task;
+        }
+
+        private void Connect(BluetoothAddress address)
+        {
+            _tcpClient = null;
+            int port;
+            if (!Radio.DevicesInRange().TryGetValue(address.ToString(), out port))
+                return;
+
+            var client = new TcpClient();
+            try
+            {
+                client.Connect(IPAddress.Loopback, port);
+                _tcpClient = client;
+            }
+            catch (SocketException)
+            {
+                client.Close();
+            }
+        }
+
+        public NetworkStream GetStream()
+        {
+            if (_tcpClient == null)
+                throw new InvalidOperationException("The device did not answer");
+
+            return _tcpClient.GetStream();
+        }
+    }
+}
