@@ -9,26 +9,12 @@ namespace MuseUI
     {
         private System.Windows.Forms.Label nameLabel;
         private System.Windows.Forms.Label versionLabel;
-        private System.ComponentModel.IContainer components = null;
 
         public AboutView()
         {
             InitializeComponent();
-            this.nameLabel.Text = Application.OpenForms.Count > 0 ? Application.OpenForms[0].Text : Application.ProductName;
+            this.nameLabel.Text = Application.OpenForms[0].Text;
             this.versionLabel.Text = string.Format("Version {0}", typeof(AboutView).Assembly.GetName().Version);
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #region Windows Form Designer generated code
