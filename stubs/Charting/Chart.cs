@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using System.Windows.Forms;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
@@ -77,7 +76,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     }
 
     /// <summary>
-    /// Repaints its chart whenever an element is added or removed.
+    /// Repaints its chart whenever an element is added or the collection cleared.
     /// </summary>
     public class ChartElementCollection<T> : Collection<T>
     {
@@ -91,18 +90,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            _chart.Invalidate();
-        }
-
-        protected override void SetItem(int index, T item)
-        {
-            base.SetItem(index, item);
-            _chart.Invalidate();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
             _chart.Invalidate();
         }
 
