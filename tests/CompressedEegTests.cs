@@ -42,6 +42,28 @@ namespace MuseTests
         }
 
         [Fact]
+        public void ChannelWithoutMedianIsZeroedAndTheNextChannelsDecoded()
+        {
+            var bits = new List<bool>();
+            foreach (var channel in new[] { 0, 2, 3 })
+            {
+                for (var i = 0; i < 16; i++)
+                    Bytes.Sample(bits, 4, channel + 1);
+                // The 48 bits jumped over for the channel left out.
+                if (channel == 0)
+                    bits.AddRange(new bool[48]);
+            }
+
+            var accumulator = new int[4];
+            var packet = (CompressedEegPacket)Bytes.Read(Bytes.Compressed(new[] { 4, 0, 4, 4 }, new int[4], bits));
+            packet.PostInitialisation(accumulator);
+
+            Assert.Equal(new int[16], packet.Channels[1]);
+            Assert.Equal(Enumerable.Range(1, 16).Select(i => 3 * i), packet.Channels[2]);
+            Assert.Equal(new[] { 16, 0, 48, 64 }, accumulator);
+        }
+
+        [Fact]
         public void PacketCutShortKeepsTheSamplesAlreadyDecoded()
         {
             var bits = new List<bool>();

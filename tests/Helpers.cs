@@ -114,6 +114,11 @@ namespace MuseTests
 
         public int Port { get; private set; }
 
+        /// <summary>
+        /// True once the other side has closed the link.
+        /// </summary>
+        public bool IsClosed { get; private set; }
+
         public string[] Lines
         {
             get { lock (_lines) return _lines.ToArray(); }
@@ -124,11 +129,14 @@ namespace MuseTests
             try
             {
                 var client = _listener.AcceptTcpClient();
+                // Disposing resets the link, as a headset that goes out of range does.
+                client.LingerState = new LingerOption(true, 0);
                 _stream = client.GetStream();
                 var reader = new StreamReader(_stream);
                 string line;
                 while ((line = reader.ReadLine()) != null)
                     lock (_lines) _lines.Add(line);
+                IsClosed = true;
             }
             catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException)
             {

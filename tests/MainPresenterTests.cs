@@ -198,6 +198,8 @@ namespace MuseTests
             chart = _presenter.View.MainChart;
             Assert.Equal(new[] { "Scroll" }, chart.ChartAreas.Select(a => a.Name));
             RightClick(chart.Width / 4, chart.Height / 2)[0].PerformClick();
+            // Between the areas there is nothing to choose.
+            Assert.Empty(RightClick(chart.Width * 515 / 1000, chart.Height / 2));
             items = RightClick(chart.Width * 3 / 4, chart.Height / 4);
             Assert.Equal(new[] { "Channel 1", "Channel 2", "Channel 3", "Channel 4" }, items.Cast<ToolStripItem>().Select(i => i.Text));
             items[2].PerformClick();
@@ -227,11 +229,13 @@ namespace MuseTests
             click(0, 0);
             click(1, 3);
             click(4, 0);
+            click(4, 3);
 
-            Assert.Equal(new[] { false, true, true, true, true, true }, _presenter.ChartingOptions.Select(o => o.IsShown));
+            Assert.Equal(new[] { false, true, true, true, false, true }, _presenter.ChartingOptions.Select(o => o.IsShown));
             Assert.Equal(new[] { true, false, true, true, false, false }, _presenter.ChartingOptions.Select(o => o.IsRecording));
             var series = Eeg().UpdateSeries();
             Assert.Empty(series[0].Points);
+            Assert.Empty(series[4].Points);
             Assert.Equal(2200, series[1].Points.Count);
         }
 

@@ -28,7 +28,7 @@ namespace MuseTests
                 Assert.True(connection.IsConnected);
 
                 // Bytes before the first header are skipped, and a packet split across two reads
-                // is put together; parsing waits until more than 100 bytes are queued.
+                // is put together.
                 headset.Send(0x01, 0x02, 0xB0, 0x22, 0x2E);
                 Thread.Sleep(100);
                 headset.Send(new[] { 0x0F, 0x3C, 0x0F, 0x28, 0x00, 0x1F, 0xFF, 0x00, 0x00, 0x00 }.Concat(new int[100]).ToArray());
@@ -40,6 +40,41 @@ namespace MuseTests
                 connection.Disconnect();
                 headset.WaitForLines("% 14", "g 407C", "s", "k", "h");
             }
+        }
+
+        [Fact]
+        public void DisconnectAndALostLinkCloseTheConnectionWhichConnectsAgain()
+        {
+            var statuses = new List<ConnectionStatus>();
+            var packets = new List<Packet>();
+            MuseConnection connection;
+            int port;
+            using (var headset = new FakeHeadset())
+            {
+                port = headset.Port;
+                connection = new MuseConnection(FakeHeadset.Address, false);
+                connection.ConnectionStatusUpdated += (s, e) => { lock (statuses) statuses.Add(e.ConnectionStatus); };
+                connection.PacketReceived += (s, e) => { lock (packets) packets.Add(e.Packet); };
+                connection.Connect();
+                headset.WaitForLines("% 14", "s");
+
+                connection.Disconnect();
+                UI.WaitFor(() => headset.IsClosed);
+                Assert.False(connection.IsConnected);
+            }
+
+            using (var headset = new FakeHeadset(port))
+            {
+                connection.Connect();
+                headset.WaitForLines("% 14", "s");
+                headset.Send(0xB0, 0x22, 0x2E, 0x0F, 0x3C, 0x0F, 0x28, 0x00, 0x1F);
+                UI.WaitFor(() => { lock (packets) return packets.Count == 1; });
+            }
+
+            // The headset reset the link: the loss is reported.
+            UI.WaitFor(() => { lock (statuses) return statuses.Count == 6; });
+            Assert.Equal("Connecting Connected Disconnected Connecting Connected Disconnected", string.Join(" ", statuses));
+            Assert.False(connection.IsConnected);
         }
 
         [Fact]

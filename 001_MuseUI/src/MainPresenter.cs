@@ -121,6 +121,15 @@ namespace MuseUI
 
         private void MakeMuseConnection(bool connect)
         {
+            // A previous connection is let go first, so its link closes and its packets are not
+            // counted twice.
+            if (_museConnection != null)
+            {
+                _museConnection.PacketReceived -= OnMusePacketReceived;
+                _museConnection.ConnectionStatusUpdated -= OnMuseConnectionStatusUpdated;
+                _museConnection.Disconnect();
+            }
+
             // The last argument is true only when the stored notch frequency is 50; any other
             // value is passed as false.
             _museConnection = new MuseConnection(_userContext.MuseAddress, _userContext.NotchFrequency == 50);
@@ -330,7 +339,7 @@ namespace MuseUI
             // The frequency is saved even while there is no connection, so it will be used when
             // the next MuseConnection is created.
             _userContext.NotchFrequency = frequency;
-            if (_museConnection != null)
+            if (_museConnection != null && _museConnection.IsConnected)
                 _museConnection.SendMessage(messageType, null);
         }
 

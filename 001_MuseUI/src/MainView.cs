@@ -158,7 +158,8 @@ namespace MuseUI
                 // and list items must stay in the same order.
                 var currentOption = _presenter.ChartingOptions[e.RowIndex];
 
-                e.Graphics.FillRectangle(new SolidBrush(currentOption.SeriesColour), circleBounds);
+                using (var brush = new SolidBrush(currentOption.SeriesColour))
+                    e.Graphics.FillRectangle(brush, circleBounds);
                 e.Graphics.DrawRectangle(Pens.Black, circleBounds);
 
                 e.Handled = true;
@@ -200,9 +201,9 @@ namespace MuseUI
         /// </summary>
         private void OnOptionsGridViewCellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // Header clicks and rows 4 and above are ignored. This matches the cells painted
+            // Header clicks are ignored, and so are record cells from row 4, which are painted
             // blank.
-            if (e.RowIndex == -1 || e.RowIndex >= 4) return;
+            if (e.RowIndex == -1 || (e.RowIndex >= 4 && e.ColumnIndex == recordCol.Index)) return;
             if (e.ColumnIndex == isShownCol.Index || e.ColumnIndex == recordCol.Index)
             {
                 // Forcing to execute the setter, so the chart knows that something has changed
@@ -243,6 +244,8 @@ namespace MuseUI
             MainChart.ContextMenuStrip.Items.Clear();
 
             var hitTestResult = MainChart.HitTest(e.X, e.Y);
+            // Outside every chart area there is nothing to choose, so the menu stays empty.
+            if (hitTestResult.ChartArea == null) return;
 
             // Chart type chooser
             if (hitTestResult.ChartArea.Name != "Fourier")

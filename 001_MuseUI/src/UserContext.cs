@@ -32,14 +32,15 @@ namespace MuseUI
         
         /// <summary>
         /// The lazy creation in LockSave covers deserialization, which does not run field
-        /// initialisers. Without it, _lockSave would be null after Load.
+        /// initialisers. Without it, _lockSave would be null after Load. It is atomic, so two
+        /// saves starting together take the same lock.
         /// </summary>
         private object _lockSave = new object();
         public object LockSave
         {
             get
             {
-                if (_lockSave == null) _lockSave = new object();
+                System.Threading.Interlocked.CompareExchange(ref _lockSave, new object(), null);
                 return _lockSave;
             }
         }

@@ -48,6 +48,7 @@ namespace MuseLibrary
         private readonly Timer _keepAliveTimer;
         private readonly Dictionary<MessageType, String> _museMessages = new Dictionary<MessageType, string>();
         private readonly object _lockKillReceiveThread = new object();
+        private readonly object _lockWriter = new object();
         private bool _killReceiveThread = false;
 
         public MuseConnection(string address, bool is50HzNotchFrequency)
@@ -74,6 +75,10 @@ namespace MuseLibrary
 
         public void Connect()
         {
+            // A reader thread started after a Disconnect must not stop at once.
+            lock (_lockKillReceiveThread)
+                _killReceiveThread = false;
+
             if (ConnectionStatusUpdated != null)
                 ConnectionStatusUpdated(this, new ConnectionEventArgs(_client, ConnectionStatus.Connecting));
 
@@ -112,11 +117,15 @@ namespace MuseLibrary
         /// <param name="delay">Delay (ms) before sending the message</param>
         public void SendMessage(MessageType message, int? delay = null)
         {
-            // Without a delay the write is immediate and throws if no writer exists yet.
+            // Without a delay the write is immediate and throws if no writer exists yet. Timers and
+            // the caller write from different threads, so one message is written at a time.
             if (!delay.HasValue)
             {
-                _writer.Write(String.Format("{0}\r\n", _museMessages[message]));
-                _writer.Flush();
+                lock (_lockWriter)
+                {
+                    _writer.Write(String.Format("{0}\r\n", _museMessages[message]));
+                    _writer.Flush();
+                }
             }
             else
             {
@@ -144,63 +153,77 @@ namespace MuseLibrary
             var data = new byte[500];
             int dataCount;
             Packet packet = null;
-            // Runs until the stream reports end of data or the kill flag is seen.
-            while ((dataCount = reader.Read(data, 0, data.Length)) != 0)
+            // Runs until the stream ends or fails, or the kill flag is seen.
+            try
             {
-                // populate our input buffer with the newly recieved data
-                var i = 0;
-                while (i < dataCount)
+                while ((dataCount = reader.Read(data, 0, data.Length)) != 0)
                 {
-                    _byteQueue.Enqueue(data[i++]);
-                }
-
-                // whilst there are some bytes left to read we will try to parse them
-                while (_byteQueue.Count > 100)
-                {
-                    // check we've not received the stop message
-                    var killThread = false;
-                    lock (_lockKillReceiveThread)
-                        killThread = _killReceiveThread;
-
-                    if (killThread)
-                        return;
-
-                    // A new packet starts only when none is in progress; a partially read packet
-                    // carries over between reads.
-                    if (packet == null)
+                    // populate our input buffer with the newly recieved data
+                    var i = 0;
+                    while (i < dataCount)
                     {
-                        var byteRead = _byteQueue.Dequeue();
-                        packet = PacketFactory.MakePacket(byteRead);
-
-                        // the byte received was not a valid packet header
-
-                        if (packet == null)
-                            continue;
-
-                        packet.ReadByte(byteRead);
+                        _byteQueue.Enqueue(data[i++]);
                     }
 
-                    while (!packet.IsInitialised && _byteQueue.Count > 0)
-                        packet.ReadByte(_byteQueue.Dequeue());
+                    // whilst there are some bytes left to read we will try to parse them
+                    while (_byteQueue.Count > 0)
+                    {
+                        // check we've not received the stop message
+                        var killThread = false;
+                        lock (_lockKillReceiveThread)
+                            killThread = _killReceiveThread;
 
-                    // the rest of the packet has not arrived yet, wait for more data
-                    if (!packet.IsInitialised)
-                        break;
+                        if (killThread)
+                            return;
 
-                    var completed = packet;
-                    packet = null;
+                        // A new packet starts only when none is in progress; a partially read packet
+                        // carries over between reads.
+                        if (packet == null)
+                        {
+                            var byteRead = _byteQueue.Dequeue();
+                            packet = PacketFactory.MakePacket(byteRead);
 
-                    _packets.Add(completed);
+                            // the byte received was not a valid packet header
 
-                    // Post-initialisation runs here, on this thread and in arrival order, because
-                    // it updates the shared accumulator.
-                    if (completed.HasPostInitialisation)
-                        completed.PostInitialisation(_channelValues);
+                            if (packet == null)
+                                continue;
 
-                    if (PacketReceived != null)
-                        OneLineThread.Start(() => PacketReceived(this, new PacketEventArgs(_client, completed)));
+                            packet.ReadByte(byteRead);
+                        }
+
+                        while (!packet.IsInitialised && _byteQueue.Count > 0)
+                            packet.ReadByte(_byteQueue.Dequeue());
+
+                        // the rest of the packet has not arrived yet, wait for more data
+                        if (!packet.IsInitialised)
+                            break;
+
+                        var completed = packet;
+                        packet = null;
+
+                        _packets.Add(completed);
+
+                        // Post-initialisation runs here, on this thread and in arrival order, because
+                        // it updates the shared accumulator.
+                        if (completed.HasPostInitialisation)
+                            completed.PostInitialisation(_channelValues);
+
+                        if (PacketReceived != null)
+                            OneLineThread.Start(() => PacketReceived(this, new PacketEventArgs(_client, completed)));
+                    }
                 }
             }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            {
+                // The link dropped, or Disconnect closed it.
+            }
+
+            // A link that ended without Disconnect is closed and reported as disconnected.
+            lock (_lockKillReceiveThread)
+                if (_killReceiveThread)
+                    return;
+            _isConnected = false;
+            Disconnect();
         }
 
         private void Callback(IAsyncResult result)
@@ -209,6 +232,8 @@ namespace MuseLibrary
 
             try
             {
+                // Throws the connect attempt's own error when it failed.
+                _client.EndConnect(result);
                 _networkStream = _client.GetStream();
                 _writer = new StreamWriter(_networkStream, _encoding);
                 // The reader thread starts before commands are sent so replies are not missed.
@@ -248,6 +273,10 @@ namespace MuseLibrary
                     (s, e) =>
                         {
                             reconnectTimer.Enabled = false;
+                            // A Disconnect since the failure ends the retries.
+                            lock (_lockKillReceiveThread)
+                                if (_killReceiveThread)
+                                    return;
                             Connect();
                         };
             }
@@ -260,15 +289,27 @@ namespace MuseLibrary
         }
 
         /// <summary>
-        /// Sends stop only when a writer exists; the reader thread exits at its next parse loop
-        /// check.
+        /// Sends stop only while connected, stops the keep-alive and closes the link, which ends
+        /// the reader thread; Connect may be called again afterwards.
         /// </summary>
         public void Disconnect()
         {
-            if (_writer != null)
+            if (_isConnected)
                 SendMessage(MessageType.KillStreaming);
             lock (_lockKillReceiveThread)
                 _killReceiveThread = true;
+            _keepAliveTimer.Enabled = false;
+            _isConnected = false;
+            // Closing the client ends the reader, which is waited for so that it cannot outlive
+            // this call; a closed client cannot dial again, so a new one takes its place.
+            _client.Close();
+            if (_dataStreamThread != null && _dataStreamThread != Thread.CurrentThread)
+                _dataStreamThread.Join();
+            _client = new BluetoothClient();
+            _client.SetPin("1234");
+
+            if (ConnectionStatusUpdated != null)
+                ConnectionStatusUpdated(this, new ConnectionEventArgs(_client, ConnectionStatus.Disconnected));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace InTheHand.Net.Sockets
 
         /// <summary>
         /// Connects on a pool thread, then calls the callback. An address out of range, or a port
-        /// where nothing listens, leaves the client unconnected, and GetStream throws.
+        /// where nothing listens, leaves the client unconnected, and EndConnect throws.
         /// </summary>
         public IAsyncResult BeginConnect(BluetoothAddress address, Guid service, AsyncCallback callback, object state)
         {
@@ -46,6 +46,25 @@ namespace InTheHand.Net.Sockets
             {
                 client.Close();
             }
+        }
+
+        /// <summary>
+        /// Waits for the attempt that BeginConnect started; throws if it did not connect.
+        /// </summary>
+        public void EndConnect(IAsyncResult asyncResult)
+        {
+            ((Task)asyncResult).Wait();
+            if (_tcpClient == null)
+                throw new SocketException((int)SocketError.HostUnreachable);
+        }
+
+        /// <summary>
+        /// Closes the connection and its stream.
+        /// </summary>
+        public void Close()
+        {
+            if (_tcpClient != null)
+                _tcpClient.Close();
         }
 
         public NetworkStream GetStream()

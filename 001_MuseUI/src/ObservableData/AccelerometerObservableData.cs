@@ -80,13 +80,17 @@ namespace MuseUI.ObservableData
                 newSeries.Add(_allSeries[idx].Clone());
             }
 
-            for (int i = 0; i < POINT_COUNT; i++)
+            // Read under the insert lock, so no sample is added halfway through.
+            lock (_lockInsertData)
             {
-                for (int s = 0; s < SERIES_COUNT; s++)
+                for (int i = 0; i < POINT_COUNT; i++)
                 {
-                    // X counts down from 10 by TIME_DELTA, so index 0 sits at 10 s and index 499
-                    // at 0.02 s; the reversed X axis shows this right to left.
-                    newSeries[s].Points.AddXY(10 - (i * TIME_DELTA), _accelerometerData[s][i]);
+                    for (int s = 0; s < SERIES_COUNT; s++)
+                    {
+                        // X counts down from 10 by TIME_DELTA, so index 0 sits at 10 s and index 499
+                        // at 0.02 s; the reversed X axis shows this right to left.
+                        newSeries[s].Points.AddXY(10 - (i * TIME_DELTA), _accelerometerData[s][i]);
+                    }
                 }
             }
 

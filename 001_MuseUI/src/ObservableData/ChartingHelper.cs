@@ -142,25 +142,30 @@ namespace MuseUI.ObservableData
                 }
             }
 
-            // Only the axis type of the last series looked at decides which slots get the margin
-            // and rounding.
-            double absMin = Math.Abs(minMax[low]);
-            double absMax = Math.Abs(minMax[high]);
+            // Each axis that a series uses gets the margin and rounding; an unused one keeps its
+            // sentinels.
+            for (low = 0, high = 1; low < 4; low += 2, high += 2)
+            {
+                if (minMax[low] == double.MaxValue) continue;
 
-            // The margin is 6.12% of the larger magnitude; for values from -50 to 200 it is 12.24,
-            // giving an axis of about -62.24 to 212.24.
-            double margin = absMin > absMax ? absMin * 0.0612 : absMax * 0.0612;
+                double absMin = Math.Abs(minMax[low]);
+                double absMax = Math.Abs(minMax[high]);
 
-            axes[low] = (minMax[low] - margin).Floor(precision);
-            axes[high] = (minMax[high] + margin).Ceiling(precision);
+                // The margin is 6.12% of the larger magnitude; for values from -50 to 200 it is
+                // 12.24, giving an axis of about -62.24 to 212.24.
+                double margin = absMin > absMax ? absMin * 0.0612 : absMax * 0.0612;
 
-            if (minimum != null) axes[low] = axes[low].Cap(minimum, null);
-            if (maximum != null) axes[high] = axes[high].Cap(null, maximum);
+                axes[low] = (minMax[low] - margin).Floor(precision);
+                axes[high] = (minMax[high] + margin).Ceiling(precision);
 
-            // Equal bounds would leave the axis with zero height.
-            if (axes[low] == axes[high]) {
-                // When all the values are the same, make the max > min
-                axes[high] = axes[high] + 0.01;
+                if (minimum != null) axes[low] = axes[low].Cap(minimum, null);
+                if (maximum != null) axes[high] = axes[high].Cap(null, maximum);
+
+                // Equal bounds would leave the axis with zero height.
+                if (axes[low] == axes[high]) {
+                    // When all the values are the same, make the max > min
+                    axes[high] = axes[high] + 0.01;
+                }
             }
 
             // Slots that no point filled still hold their sentinels; NaN hands that axis back to

@@ -94,9 +94,9 @@ namespace MuseUI.ObservableData
                 {
                     _eegData[i].AddItem(data[i]);
 
-                    // Option i is looked up by the same index as channel i, which holds because of
-                    // the MakeSeries order.
-                    if (isRecording && _chartingOptions[i].IsRecording) _recordedData[date].Add(data[i]);
+                    // Every channel is kept; the file takes those marked when it is written, so its
+                    // rows always match its header.
+                    if (isRecording) _recordedData[date].Add(data[i]);
                 }
             }
         }
@@ -112,9 +112,13 @@ namespace MuseUI.ObservableData
 
             for (int i = 0; i < 4; i++)
             {
-                // The header lists the channels recording now; rows hold values from when each
-                // sample arrived, so toggling recording mid-session misaligns columns.
-                if (_chartingOptions[i].IsRecording) output.AppendFormat(",CH{0}", i + 1);
+                // Option i is looked up by the same index as channel i, which holds because of
+                // the MakeSeries order.
+                if (_chartingOptions[i].IsRecording)
+                {
+                    output.AppendFormat(",CH{0}", i + 1);
+                    channels.Add(i);
+                }
             }
             output.AppendLine();
             // Packets still in flight may add samples while the rows are written.
@@ -124,7 +128,7 @@ namespace MuseUI.ObservableData
                 {
                     // Milliseconds are kept so samples about 4.5 ms apart stay distinct in the file.
                     output.Append(pair.Key.ToString("yyyy-MM-dd HH:mm:ss.fff"));
-                    for (int i = 0; i < pair.Value.Count; i++)
+                    foreach (int i in channels)
                     {
                         output.AppendFormat(",{0}", pair.Value[i]);
                     }
@@ -149,14 +153,18 @@ namespace MuseUI.ObservableData
                 newSeries.Add(_allSeries[idx].Clone());
             }
 
-            for (int i = 0; i < POINT_COUNT; i++)
+            // Read under the insert lock, so no sample is added halfway through.
+            lock (_eegData)
             {
-                double time = (10 - i * TIME_DELTA);
-                for (int s = 0; s < 4; s++)
+                for (int i = 0; i < POINT_COUNT; i++)
                 {
-                    // Hidden channels are left empty rather than removed, keeping series indices
-                    // fixed.
-                    if (ChartingOptions[s].IsShown) newSeries[s].Points.AddXY(time, _eegData[s][i]);
+                    double time = (10 - i * TIME_DELTA);
+                    for (int s = 0; s < 4; s++)
+                    {
+                        // Hidden channels are left empty rather than removed, keeping series indices
+                        // fixed.
+                        if (ChartingOptions[s].IsShown) newSeries[s].Points.AddXY(time, _eegData[s][i]);
+                    }
                 }
             }
 
@@ -177,7 +185,7 @@ namespace MuseUI.ObservableData
             lock (_lockFourierChannelChange) channelToUse = _channelForFourier;
 
             // Takes the newest 256 samples in reverse order, about 1.16 s of signal at 220 Hz.
-            for (int i = 0; i < 256; i++) EEGData[i] = _eegData[channelToUse][POINT_COUNT - i - 1];
+            lock (_eegData) for (int i = 0; i < 256; i++) EEGData[i] = _eegData[channelToUse][POINT_COUNT - i - 1];
 
             Dictionary<double, double> results = _fourierProcessor.FourierTransformAveraged(EEGData, TIME_DELTA, 10, ref predominantFrequency, ref maxAmplitude);
 
@@ -191,14 +199,15 @@ namespace MuseUI.ObservableData
 
             for (int t = 0; t < POINT_COUNT; t++)
             {
-                fourierScrollingSeries.Points.AddXY((10 - t * TIME_DELTA), _fourierPredominantFrequency[t]);
+                // Hidden like the channels: the series stays, empty.
+                if (ChartingOptions[5].IsShown) fourierScrollingSeries.Points.AddXY((10 - t * TIME_DELTA), _fourierPredominantFrequency[t]);
             }
 
             foreach (KeyValuePair<double, double> kvp in results)
             {
                 // Amplitudes are scaled so the peak is 1, matching the Fourier area's 0 to 1 Y
                 // range.
-                fourierSeries.Points.AddXY(kvp.Key, kvp.Value / maxAmplitude); // A/max
+                if (ChartingOptions[4].IsShown) fourierSeries.Points.AddXY(kvp.Key, kvp.Value / maxAmplitude); // A/max
             }
         }
         #endregion

@@ -88,8 +88,11 @@ namespace MuseLibrary.Packets
                     for (var i = 0; i < 16; i++)
                         _channels[channel][i] = 0;
                     
-                    // Skipped channels are zeroed and their bits are jumped over.
+                    // Skipped channels are zeroed and their bits are jumped over; decoding goes on
+                    // with the next channel.
                     current += 48;    // 48 = 16 samples * 3 bits as a minimum
+                    if (channel++ == 3)
+                        return;
                     continue;
                 }
 
