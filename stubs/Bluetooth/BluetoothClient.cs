@@ -67,11 +67,11 @@ namespace InTheHand.Net.Sockets
                 _tcpClient.Close();
         }
 
+        /// <summary>
+        /// Only after EndConnect has succeeded.
+        /// </summary>
         public NetworkStream GetStream()
         {
-            if (_tcpClient == null)
-                throw new InvalidOperationException("The device did not answer");
-
             return _tcpClient.GetStream();
         }
     }
