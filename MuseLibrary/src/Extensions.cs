@@ -52,13 +52,13 @@ namespace MuseLibrary
             var intArray = new List<int>();
             for (var i = 0; i < count; i++)
             {
-                var bottomMask = values[startIndex + i] >> i*2;
+                var bottomBits = values[startIndex + i] >> i*2;
                 var topMask = ((1 << ((i + 1) * 2)) - 1);
                 var topBits = values[startIndex + i + 1] & topMask;
 
                 // For i = 1 the value is byte >> 2 plus the next byte's low 4 bits shifted left by
                 // 6.
-                var value = bottomMask + (topBits << (8 - i*2));
+                var value = bottomBits + (topBits << (8 - i*2));
                 intArray.Add(value);
             }
 

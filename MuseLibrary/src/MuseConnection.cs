@@ -54,9 +54,8 @@ namespace MuseLibrary
         public MuseConnection(string address, bool is50HzNotchFrequency)
         {
             _address = BluetoothAddress.Parse(address);
-            // Must be ascii for the handshake commands.
-            _encoding = Encoding.ASCII; 
-                // must be ascii for handshake, in theory after handshake we can use other encodings.
+            // Must be ascii for the handshake; in theory other encodings could follow it.
+            _encoding = Encoding.ASCII;
             _client = new BluetoothClient();
             _client.SetPin("1234");
             _channelValues = new int[4];

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 namespace MuseLibrary.EncodingHelpers
 {
@@ -43,7 +42,7 @@ namespace MuseLibrary.EncodingHelpers
                     {
                         // Fifteen or more ones followed by a zero mark the escape into Elias
                         // coding; the zero becomes the first bit of the new code.
-                        if (_array.Count() > 14)
+                        if (_array.Count > 14)
                         {
                             _array.Clear();
                             _array.Add(bit);

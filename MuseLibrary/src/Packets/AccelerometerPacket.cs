@@ -14,12 +14,12 @@ namespace MuseLibrary.Packets
 
         protected override void DoInitialisation()
         {
-            var x = _rawData.To10BitIntegers(1, 3);
+            var values = _rawData.To10BitIntegers(1, 3);
 
             // The decoded values are stored in reverse order.
-            _channels[0] = x[2];
-            _channels[1] = x[1];
-            _channels[2] = x[0];
+            _channels[0] = values[2];
+            _channels[1] = values[1];
+            _channels[2] = values[0];
         }
 
         public int[] Channels { get { return _channels; } }

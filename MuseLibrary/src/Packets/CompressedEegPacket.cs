@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using MuseLibrary.EncodingHelpers;
 
 namespace MuseLibrary.Packets
@@ -78,7 +77,7 @@ namespace MuseLibrary.Packets
 
             var sampleIndex = 0;
 
-            while (current < bitArray.Count())
+            while (current < bitArray.Length)
             {
                 var median = _median[channel];
                 var quantisation = _quantisation[channel];

@@ -20,20 +20,20 @@ namespace MuseLibrary.Packets
         protected override void DoInitialisation()
         {
             // Two flag bytes shift the samples from byte 1 to byte 3.
-            var x = HasFlags ? _rawData.To10BitIntegers(3, 4) : _rawData.To10BitIntegers(1, 4);
+            var values = HasFlags ? _rawData.To10BitIntegers(3, 4) : _rawData.To10BitIntegers(1, 4);
 
-            _channels[0] = x[0];
-            _channels[1] = x[1];
-            _channels[2] = x[2];
-            _channels[3] = x[3];
+            _channels[0] = values[0];
+            _channels[1] = values[1];
+            _channels[2] = values[2];
+            _channels[3] = values[3];
         }
 
-        public override void PostInitialisation(int[] _channelValues)
+        public override void PostInitialisation(int[] channelValues)
         {
             // Overwrites the accumulator so later compressed deltas start from these absolute
             // values.
             for (var i = 0; i < 4; i++)
-                _channelValues[i] = _channels[i];
+                channelValues[i] = _channels[i];
         }
 
         public override PacketType Type { get { return PacketType.UncompressedEeg; } }
