@@ -44,7 +44,7 @@ namespace MuseUI
             _timerChartUpdate = new Timer
             {
                 Enabled = false,
-                Interval = (int)Math.Ceiling((double)1000 / _userContext.ChartUpdateFrequency)
+                Interval = (int)Math.Ceiling(1000 / _userContext.ChartUpdateFrequency)
             };
             _timerChartUpdate.Elapsed += OnTimerChartUpdateElapsed;
 
@@ -201,7 +201,7 @@ namespace MuseUI
                     // packet is taken to hold four channels of sixteen samples each.
                     for (int i = 0; i < 16; i++)
                     {
-                        var channel = ((MuseLibrary.Packets.CompressedEegPacket)e.Packet).Channels;
+                        var channel = packet.Channels;
                         var data = new int[] { channel[0][i], channel[1][i], channel[2][i], channel[3][i] };
                         // Each compressed sample is stamped 1/220 s after the previous one,
                         // counting from the last uncompressed packet. For example, the 16 samples

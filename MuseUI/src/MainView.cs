@@ -153,14 +153,14 @@ namespace MuseUI
                 // The smaller cell side is used so the square stays square. For a 22x30 cell it is
                 // 10x10, offset 5 px from the corner.
                 var minDimension = e.CellBounds.Width < e.CellBounds.Height ? e.CellBounds.Width : e.CellBounds.Height;
-                var circleBounds = new Rectangle(e.CellBounds.X + 5, e.CellBounds.Y + 5, minDimension-12, minDimension-12);
+                var squareBounds = new Rectangle(e.CellBounds.X + 5, e.CellBounds.Y + 5, minDimension-12, minDimension-12);
                 // The grid row index is used directly as an index into ChartingOptions. Grid rows
                 // and list items must stay in the same order.
                 var currentOption = _presenter.ChartingOptions[e.RowIndex];
 
                 using (var brush = new SolidBrush(currentOption.SeriesColour))
-                    e.Graphics.FillRectangle(brush, circleBounds);
-                e.Graphics.DrawRectangle(Pens.Black, circleBounds);
+                    e.Graphics.FillRectangle(brush, squareBounds);
+                e.Graphics.DrawRectangle(Pens.Black, squareBounds);
 
                 e.Handled = true;
             }
@@ -221,13 +221,13 @@ namespace MuseUI
         {
             // Both notch items share this handler, and the sender tells them apart. The checks are
             // set by hand so only one stays ticked.
-            if ((sender as ToolStripMenuItem) == notchFrequency50HzStripMenuItem)
+            if (sender == notchFrequency50HzStripMenuItem)
             {
                 _presenter.SetNotchFrequency(50);
                 notchFrequency50HzStripMenuItem.Checked = true;
                 notchFrequency60HzStripMenuItem.Checked = false;
             }
-            else if ((sender as ToolStripMenuItem) == notchFrequency60HzStripMenuItem)
+            else if (sender == notchFrequency60HzStripMenuItem)
             {
                 _presenter.SetNotchFrequency(60);
                 notchFrequency50HzStripMenuItem.Checked = false;

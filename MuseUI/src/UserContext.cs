@@ -25,8 +25,7 @@ namespace MuseUI
         {
             using (StreamWriter sw = new StreamWriter("usercontext.xml"))
             {
-                string str = GenericSerialiser.Serialize(this);
-                sw.Write(str);
+                sw.Write(GenericSerialiser.Serialize(this));
             }
         }
         
@@ -51,7 +50,7 @@ namespace MuseUI
         /// </summary>
         void ThreadedSave()
         {
-            var t = Common.OneLineThread.Start(new System.Threading.ThreadStart(() => { lock (LockSave) { Save(); } }));
+            Common.OneLineThread.Start(() => { lock (LockSave) { Save(); } });
         }
 
         public static UserContext Load()
@@ -64,8 +63,7 @@ namespace MuseUI
             {
                 using (StreamReader sr = new StreamReader("usercontext.xml"))
                 {
-                    string str = sr.ReadToEnd();
-                    user = (UserContext)GenericSerialiser.Deserialize(str, typeof(UserContext));
+                    user = (UserContext)GenericSerialiser.Deserialize(sr.ReadToEnd(), typeof(UserContext));
                 }
             }
             catch

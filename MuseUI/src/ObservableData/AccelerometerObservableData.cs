@@ -54,8 +54,6 @@ namespace MuseUI.ObservableData
         #region Functions
         public void InsertData(DateTime date, int[] data)
         {
-            List<Series> currentSeries = new List<Series>();
-
             for (int i = 0; i < SERIES_COUNT; i++)
             {
                 // The caller must pass at least SERIES_COUNT values; a shorter array throws

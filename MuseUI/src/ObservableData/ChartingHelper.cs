@@ -80,7 +80,6 @@ namespace MuseUI.ObservableData
             }
 
 
-            if (xMin == double.MinValue) xMin = double.MinValue;
             // With no usable view minimum, double.MinValue marks "include everything", which the
             // overload below detects.
             if (xMin == double.MaxValue) xMin = double.MinValue;

@@ -23,7 +23,7 @@ namespace MuseUI.ObservableData
         /// </summary>
         private const double TIME_DELTA = (1.0 / 220.0);
         private const int SERIES_COUNT = 6;
-        private const int POINT_COUNT = (int)(220.0 * 10.0);
+        private const int POINT_COUNT = 220 * 10;
 
         private ScrollingList<int>[] _eegData;
         private ScrollingList<double> _fourierPredominantFrequency;
@@ -70,8 +70,7 @@ namespace MuseUI.ObservableData
         private void MakeSeries(string seriesName, Color seriesColour, SeriesChartType seriesChartType, string chartAreaName, bool isShown, bool isRecording)
         {
             _allSeries.Add(new Series(seriesName) { Color = seriesColour, ChartType = seriesChartType, ChartArea = chartAreaName });
-            ObservableDataOption option = new ObservableDataOption(seriesName, isShown, seriesColour, isRecording);
-            _chartingOptions.Add(option);
+            _chartingOptions.Add(new ObservableDataOption(seriesName, isShown, seriesColour, isRecording));
         }
         #endregion
 
@@ -83,7 +82,7 @@ namespace MuseUI.ObservableData
         #region Functions
         public void InsertData(DateTime date, int[] data)
         {
-            lock (_eegData)
+            lock (_lockEegData)
             {
                 // Packets arrive on threads of their own while the UI starts and stops recording,
                 // so the flag is read once; a sample stamped like an earlier one replaces it.
@@ -122,7 +121,7 @@ namespace MuseUI.ObservableData
             }
             output.AppendLine();
             // Packets still in flight may add samples while the rows are written.
-            lock (_eegData)
+            lock (_lockEegData)
             {
                 foreach (KeyValuePair<DateTime, List<int>> pair in _recordedData)
                 {
@@ -154,7 +153,7 @@ namespace MuseUI.ObservableData
             }
 
             // Read under the insert lock, so no sample is added halfway through.
-            lock (_eegData)
+            lock (_lockEegData)
             {
                 for (int i = 0; i < POINT_COUNT; i++)
                 {
@@ -185,7 +184,7 @@ namespace MuseUI.ObservableData
             lock (_lockFourierChannelChange) channelToUse = _channelForFourier;
 
             // Takes the newest 256 samples in reverse order, about 1.16 s of signal at 220 Hz.
-            lock (_eegData) for (int i = 0; i < 256; i++) EEGData[i] = _eegData[channelToUse][POINT_COUNT - i - 1];
+            lock (_lockEegData) for (int i = 0; i < 256; i++) EEGData[i] = _eegData[channelToUse][POINT_COUNT - i - 1];
 
             Dictionary<double, double> results = _fourierProcessor.FourierTransformAveraged(EEGData, TIME_DELTA, 10, ref predominantFrequency, ref maxAmplitude);
 
@@ -195,7 +194,7 @@ namespace MuseUI.ObservableData
 
             // The dominant frequency is pushed once per redraw, not per sample, so the time values
             // on its X axis only hold if redraws keep pace with samples.
-            lock (_lockEegData) _fourierPredominantFrequency.AddItem(predominantFrequency);
+            lock (_lockFourierPersist) _fourierPredominantFrequency.AddItem(predominantFrequency);
 
             for (int t = 0; t < POINT_COUNT; t++)
             {
